@@ -1,0 +1,91 @@
+#region Using
+
+using System;
+using System.Data.Common;
+using System.Data.OleDb;
+using System.Data.SqlClient;
+
+#endregion Using
+
+namespace PdbDataAccess
+{
+    public class GenericDbCommand
+    {
+        #region Factory methods applied here
+
+        public static DbCommand GetNewCommand()
+        {
+            if (DbProperties.Class == DbClass.OleDb)
+            {
+                return new OleDbCommand();
+            }
+
+            return new SqlCommand();
+        }
+
+        public static DbCommand GetNewCommand(string cmdText)
+        {
+            if (DbProperties.Class == DbClass.OleDb)
+            {
+                return new OleDbCommand(cmdText);
+            }
+
+            return new SqlCommand(cmdText);
+        }
+
+        public static DbCommand GetNewCommand(string cmdText, DbConnection connection)
+        {
+            if (DbProperties.Class == DbClass.OleDb)
+            {
+                return new OleDbCommand(cmdText, (OleDbConnection)connection);
+            }
+
+            return new SqlCommand(cmdText, (SqlConnection)connection);
+        }
+
+        public static DbCommand GetNewCommand(string commandString, DbConnection connection, DbTransaction transaction)
+        {
+            if (DbProperties.Class == DbClass.OleDb)
+            {
+                return new OleDbCommand(commandString, (OleDbConnection)connection, (OleDbTransaction)transaction);
+            }
+
+            return new SqlCommand(commandString, (SqlConnection)connection, (SqlTransaction)transaction);
+        }
+
+        public static DbCommand[] GetNewCommandCollection(int size)
+        {
+            if (DbProperties.Class == DbClass.OleDb)
+            {
+                DbCommand[] comm = new OleDbCommand[size];
+                return comm;
+            }
+            else
+            {
+                DbCommand[] comm = new SqlCommand[size];
+                return comm;
+            }
+        }
+
+        #endregion Factory methods applied here
+
+        public static string GetCommandText(DbCommand command)
+        {
+            string commandText = command.CommandText;
+
+            for (int i = 0; i < command.Parameters.Count; i++)
+            {
+                if (command.Parameters[i].Value != null)
+                {
+                    commandText = commandText.Replace(command.Parameters[i].ParameterName, "'" + command.Parameters[i].Value.ToString() + "'");
+                }
+                else
+                {
+                    commandText = commandText.Replace(command.Parameters[i].ParameterName, "NULL");
+                }
+            }
+
+            return commandText;
+        }
+    }
+}
