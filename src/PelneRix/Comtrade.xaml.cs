@@ -33,8 +33,8 @@ namespace PelneRix
 
             string sdir = Path.GetDirectoryName(fileName);
             fileName = Path.GetFileNameWithoutExtension(fileName);
-            string cfgFile = sdir + "\\" + fileName + ".cfg";
-            string datFile = sdir + "\\" + fileName + ".dat";
+            string cfgFile = Path.Combine(sdir, fileName + ".cfg");
+            string datFile = Path.Combine(sdir, fileName + ".dat");
 
             // Write .cfg file
             using (StreamWriter cfg = new StreamWriter(cfgFile))

@@ -25,7 +25,7 @@ namespace PelneRix
         
         public void InitForMoldedCase(string rootDirectory)
         {
-            m_JsonFileCatalogName = rootDirectory + "\\CurveCatalog_MoldedCase.json";
+            m_JsonFileCatalogName = Path.Combine(rootDirectory, "CurveCatalog_MoldedCase.json");
             ReadFromJsonFile();
 
             if (m_Files == null)
@@ -40,7 +40,7 @@ namespace PelneRix
         }
         public void CreateMoldedCaseJSON(string rootDirectory, List<CurveFileInfo> ProvidedList)
         {
-            m_JsonFileCatalogName = rootDirectory + "\\CurveCatalog_MoldedCase.json";
+            m_JsonFileCatalogName = Path.Combine(rootDirectory, "CurveCatalog_MoldedCase.json");
             m_Files = ProvidedList;
             WriteToJsonAndExpandMoldedCase();
         }
@@ -53,7 +53,7 @@ namespace PelneRix
 		#region Recloser
 		public void InitForRecloser(string rootDirectory)
         {
-            m_JsonFileCatalogName = rootDirectory + "\\CurveCatalog_Recloser.json";
+            m_JsonFileCatalogName = Path.Combine(rootDirectory, "CurveCatalog_Recloser.json");
             ReadFromJsonFile();
 
             if (m_Files == null)
@@ -69,7 +69,7 @@ namespace PelneRix
 
         public void CreateRecloserJSON(string rootDirectory, List<CurveFileInfo> ProvidedList)
         {
-            m_JsonFileCatalogName = rootDirectory + "\\CurveCatalog_Recloser.json";
+            m_JsonFileCatalogName = Path.Combine(rootDirectory, "CurveCatalog_Recloser.json");
             if (!File.Exists(m_JsonFileCatalogName))
             {
                 m_Files = ProvidedList;
@@ -85,7 +85,7 @@ namespace PelneRix
 		#endregion
         public CurveFileList(string rootDirectory)
         {
-            m_JsonFileCatalogName = rootDirectory + "\\CurveCatalog.json";
+            m_JsonFileCatalogName = Path.Combine(rootDirectory, "CurveCatalog.json");
             ReadFromJsonFile();
 
             if (m_Files == null)
@@ -242,10 +242,10 @@ namespace PelneRix
 
         public static void EncryptDirectory(string SrcDir, string DestDir)
         {
-            if (DestDir.Last() != '\\')
-                DestDir += "\\";
-            if (SrcDir.Last() != '\\')
-                SrcDir += "\\";
+            if (DestDir.Last() != Path.DirectorySeparatorChar)
+                DestDir += Path.DirectorySeparatorChar;
+            if (SrcDir.Last() != Path.DirectorySeparatorChar)
+                SrcDir += Path.DirectorySeparatorChar;
             string extension = ".vb";
             try
             {
@@ -345,6 +345,23 @@ namespace PelneRix
             string f = EncodingUtility.DecryptString(toDecrypt, p);
             return f;
         }
+    }
+
+    //
+    // One curve file of the catalog, as CurveCatalog.json keeps it.
+    //
+    public class CurveFileInfo
+    {
+        public string m_Type;
+        public string m_FilePath;
+        public DateTime m_LastModTime;
+        [JsonIgnore]
+        public bool m_bFound;           // found by this scan
+        public string m_Mfg;
+        public List<string> m_MfgList;
+        public string m_Family;
+        public List<string> m_ModelList;
+        public string m_CurveName;
     }
 
     public class PowerDBCurveInfo

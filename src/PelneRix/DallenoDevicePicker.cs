@@ -21,6 +21,7 @@ namespace PelneRix
         public DallenoDevicePicker(MsUdpScanner msUdpScanner, int Width = 500) : base(Width)
         {
             MsUdpScanner = msUdpScanner;
+            MsUdpScanner.DeviceFound += UpdateDisplay;
 
             _Timer = new DispatcherTimer
             {

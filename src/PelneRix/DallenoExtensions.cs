@@ -180,7 +180,7 @@ namespace PelneRix
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             foreach (var item in list) {
                 string s = item.Replace("\"", "\"\"");
-                if (item.Contains(separator) || item.Contains("\n") || item.Contains("\r")) {
+                if (item.Contains(separator) || item.Contains("\"") || item.Contains("\n") || item.Contains("\r")) {
                     sb.Append("\"").Append(s).Append("\"");
                 } else {
                     sb.Append(s);
