@@ -55,6 +55,13 @@ namespace Syncfusion.UI.Xaml.Charts
     {
         public LabelStyle LabelStyle { get; set; }
 
+        public NumericalAxis()
+        {
+            // No size, at the chart's top left: mouse positions map straight onto the chart's area.
+            HorizontalAlignment = HorizontalAlignment.Left;
+            VerticalAlignment = VerticalAlignment.Top;
+        }
+
         /// <summary> From the smallest to the largest value that the chart's series hold on this axis. </summary>
         public DoubleRange VisibleRange
         {
