@@ -33,7 +33,7 @@ namespace PelneRix
         /// <summary> Sends one search and, for AnswerTime, reports every device that answers. </summary>
         public void SendOutSearch()
         {
-            using (UdpClient udp = new UdpClient(new IPEndPoint(IPAddress.Any, 0)))
+            using (UdpClient udp = new UdpClient(0))
             {
                 udp.EnableBroadcast = true;
                 byte[] search = Encoding.ASCII.GetBytes(SearchText);
