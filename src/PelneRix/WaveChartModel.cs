@@ -15,6 +15,8 @@ namespace PelneRix
 		protected List<ISample>	m_AllSamples	= new List<ISample>();
 		protected double		m_Cursor1		= double.NaN;	//time of cursor 1, NaN when not placed
 		protected double		m_Cursor2		= double.NaN;
+		protected double		m_ViewLow;						//lowest and highest shown value
+		protected double		m_ViewHigh;
 
 		public List<ISample>	m_ViewSamples	{ get; protected set; } = new List<ISample>();
 		public ObservableCollection<ISample> m_Cursor1Points	{ get; } = new ObservableCollection<ISample>();
@@ -65,6 +67,8 @@ namespace PelneRix
 			if (t2 < t1)
 				return;
 			m_ViewSamples = m_AllSamples.Where(s => s.Time >= t1 && s.Time <= t2).ToList();
+			m_ViewLow	= m_ViewSamples.Count > 0 ? m_ViewSamples.Min(s => s.Current) : 0.0;
+			m_ViewHigh	= m_ViewSamples.Count > 0 ? m_ViewSamples.Max(s => s.Current) : 0.0;
 			SetLine(m_Cursor1Points, m_Cursor1);
 			SetLine(m_Cursor2Points, m_Cursor2);
 		}
@@ -105,13 +109,12 @@ namespace PelneRix
 		/// </summary>
 		public void SetRect(double time)
 		{
-			double low = m_ViewSamples.Count > 0 ? m_ViewSamples.Min(s => s.Current) : 0.0;
 			m_ZoomRectPoints.Clear();
-			m_ZoomRectPoints.Add(new ISample { Time = m_ZoomRectStart, Current = low });
+			m_ZoomRectPoints.Add(new ISample { Time = m_ZoomRectStart, Current = m_ViewLow });
 			m_ZoomRectPoints.Add(new ISample { Time = m_ZoomRectStart, Current = m_MouseY });
 			m_ZoomRectPoints.Add(new ISample { Time = time, Current = m_MouseY });
-			m_ZoomRectPoints.Add(new ISample { Time = time, Current = low });
-			m_ZoomRectPoints.Add(new ISample { Time = m_ZoomRectStart, Current = low });
+			m_ZoomRectPoints.Add(new ISample { Time = time, Current = m_ViewLow });
+			m_ZoomRectPoints.Add(new ISample { Time = m_ZoomRectStart, Current = m_ViewLow });
 		}
 
 		/// <summary>
@@ -122,8 +125,8 @@ namespace PelneRix
 			line.Clear();
 			if (m_ViewSamples.Count > 0 && time >= m_ViewSamples[0].Time && time <= m_ViewSamples.Last().Time)
 			{
-				line.Add(new ISample { Time = time, Current = m_ViewSamples.Min(s => s.Current) });
-				line.Add(new ISample { Time = time, Current = m_ViewSamples.Max(s => s.Current) });
+				line.Add(new ISample { Time = time, Current = m_ViewLow });
+				line.Add(new ISample { Time = time, Current = m_ViewHigh });
 			}
 		}
 	}
