@@ -4,6 +4,7 @@ using System;
 using System.Data.Common;
 using System.Data.OleDb;
 using System.Data.SqlClient;
+using System.Text.RegularExpressions;
 
 #endregion Using
 
@@ -75,13 +76,15 @@ namespace PdbDataAccess
 
             for (int i = 0; i < command.Parameters.Count; i++)
             {
-                if (command.Parameters[i].Value != null)
+                string name = Regex.Escape(command.Parameters[i].ParameterName) + @"(?!\w)";   // not the start of a longer name
+                if (command.Parameters[i].Value != null && !(command.Parameters[i].Value is DBNull))
                 {
-                    commandText = commandText.Replace(command.Parameters[i].ParameterName, "'" + command.Parameters[i].Value.ToString() + "'");
+                    string value = "'" + command.Parameters[i].Value.ToString().Replace("'", "''") + "'";
+                    commandText = Regex.Replace(commandText, name, match => value);
                 }
                 else
                 {
-                    commandText = commandText.Replace(command.Parameters[i].ParameterName, "NULL");
+                    commandText = Regex.Replace(commandText, name, "NULL");
                 }
             }
 

@@ -156,7 +156,7 @@ namespace PdbDataAccess
             }
             else
             {
-                return (OleDbType)dbType;
+                return new OleDbParameter { DbType = dbType }.OleDbType;
             }
         }
 
@@ -188,7 +188,7 @@ namespace PdbDataAccess
             }
             else
             {
-                return (SqlDbType)dbType;
+                return new SqlParameter { DbType = dbType }.SqlDbType;
             }
         }
 
