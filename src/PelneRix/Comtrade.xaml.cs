@@ -82,21 +82,20 @@ namespace PelneRix
                     cfg.WriteLine($"{(i+1)}, D{(i+1)},0,,,");
                 }
 
-                cfg.WriteLine($"{Frequency}");
+                cfg.WriteLine(Frequency.ToString(CultureInfo.InvariantCulture));
                 cfg.WriteLine("1");
                 cfg.WriteLine($"{SampleRate}, {nSamples}");
-                cfg.WriteLine(StartTime.ToString("yyyy,MM,dd,HH:mm:ss.ffffff", CultureInfo.InvariantCulture));
-                cfg.WriteLine(EndTime.ToString("yyyy,MM,dd,HH:mm:ss.ffffff", CultureInfo.InvariantCulture));
+                cfg.WriteLine(StartTime.ToString("dd/MM/yyyy,HH:mm:ss.ffffff", CultureInfo.InvariantCulture));
+                cfg.WriteLine(EndTime.ToString("dd/MM/yyyy,HH:mm:ss.ffffff", CultureInfo.InvariantCulture));
                 cfg.WriteLine("ASCII");
             }
 
             // Write .dat file
             using (StreamWriter dat = new StreamWriter(datFile))
             {
-                int time = 0;
                 for(int sample = 0; sample < nSamples; ++sample )
                 {
-                    time += 100;
+                    long time = (long)Math.Round(sample * 1000000.0 / SampleRate);     // microseconds from the first sample
                     string sDat = $"{sample+1}, {time}";
 
                     // Voltage data
@@ -104,9 +103,9 @@ namespace PelneRix
                     string sc = "";
                     string sd = "";
                     if (voltageData.Length > 0)
-                    { sv = string.Join(",", voltageData.Select(ch => ch[sample].Value.ToString("F3"))); }
+                    { sv = string.Join(",", voltageData.Select(ch => ch[sample].Value.ToString("F3", CultureInfo.InvariantCulture))); }
                     if (currentData.Length > 0)
-                    { sc = string.Join(",", currentData.Select(ch => ch[sample].Value.ToString("F3"))); }
+                    { sc = string.Join(",", currentData.Select(ch => ch[sample].Value.ToString("F3", CultureInfo.InvariantCulture))); }
                     if (digitalData.Length > 0)
                     { sd = string.Join(",", digitalData.Select(dg => dg[sample].Value)); }   // digital only '0' or '1' is allowed.
 
@@ -285,7 +284,10 @@ namespace PelneRix
                     LoadAllSamples(datFile, cmap, config, voltageData, currentData, digitalData);
                 }
             }
-            catch { }
+            catch (Exception e)
+            {
+                mg.Message(e.Message, true);
+            }
         }
 
         public static void LoadAllSamples(
@@ -316,10 +318,11 @@ namespace PelneRix
                         break;
                     }
 
-                    time = double.Parse(cells[cellIndex++]);        // TIME
+                    time = double.Parse(cells[cellIndex++], CultureInfo.InvariantCulture);        // TIME
                     if (time <= 0d)
                     {
                         time = prevTime + deltaTime;
+                        prevTime = time;
                     }
                     else
                     {
@@ -335,7 +338,7 @@ namespace PelneRix
                         index = map.m_Channels[i].m_Vindex;
                         if (index >= 0)
                         {
-                            value = double.Parse(cells[cellIndex + index]);
+                            value = double.Parse(cells[cellIndex + index], CultureInfo.InvariantCulture);
                             value = config.AnalogChannels[index].Scale(value);
                             voltageData[i].Add(new WaveformSample(Time_mult, value));
                         }
@@ -343,7 +346,7 @@ namespace PelneRix
                         index = map.m_Channels[i].m_Iindex;
                         if ((index) >= 0)
                         {
-                            value = double.Parse(cells[cellIndex + index]);
+                            value = double.Parse(cells[cellIndex + index], CultureInfo.InvariantCulture);
                             value = config.AnalogChannels[index].Scale(value);
                             currentData[i].Add(new WaveformSample(Time_mult, value));
                         }
@@ -351,7 +354,7 @@ namespace PelneRix
                         index = map.m_Channels[i].m_Bindex + analogCount;
                         if ((i < 2) && (index >= 0) && (map.m_Channels[i].m_Bindex >= 0))       //PROCESS ONLY FIRST TWO
                         {
-                            value = double.Parse(cells[cellIndex + index]);
+                            value = double.Parse(cells[cellIndex + index], CultureInfo.InvariantCulture);
                             digitalData[i].Add(new WaveformSample(Time_mult, value));
                         }
                     }
@@ -386,10 +389,10 @@ namespace PelneRix
 
                         lastIndex = index;
 
-                        double timestampSeconds = timestamp / 1000.0 / 1000.0;
+                        double timestampSeconds = timestamp / 1000.0 / 1000.0 * config.TimeMultiplier;
                         if (timestamp < 0)
                         {
-                            timestampSeconds = config.GetTime(index);
+                            timestampSeconds = config.GetTime(index - 1);     // sample numbers start at 1
                         }
 
                         double[] samples = new double[totalChannels];

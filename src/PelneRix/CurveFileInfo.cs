@@ -148,7 +148,15 @@ namespace PelneRix
                         if (cInfo.m_LastModTime != fileModTime)
                         {
                             cInfo.m_LastModTime = fileModTime;
-                            UpdateFileInfo(cInfo);
+                            try
+                            {
+                                UpdateFileInfo(cInfo);
+                            }
+                            catch
+                            {
+                                MessageBox.Show(PelneRix.Properties.Resources.FailedToLaodCrvFile + "'" + file);
+                                continue;
+                            }
                         }
                     }
                     cInfo.m_bFound = true;

@@ -99,6 +99,7 @@ namespace PelneRix
         {
             _Timer.Stop();
             _Timer = null;
+            MsUdpScanner.DeviceFound -= UpdateDisplay;
         }
 
         #endregion

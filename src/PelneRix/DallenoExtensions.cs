@@ -101,9 +101,9 @@ namespace PelneRix
 
         public static double atof(this String str)
         {
-            float fValue;
+            double fValue;
 
-            if (float.TryParse(str, out fValue)) {
+            if (doubleP.TryParse(str, out fValue)) {
                 return fValue;
             }
 
@@ -188,7 +188,7 @@ namespace PelneRix
 
                 sb.Append(separator);
             }
-            return sb.ToString().TrimEnd(separator.ToCharArray());
+            return sb.ToString(0, Math.Max(0, sb.Length - separator.Length));
         }
     }
 }

@@ -188,9 +188,6 @@ namespace PelneRix
                         dX = kRow.Get(m_X);
                         dY = kRow.Get(m_Y);
 
-                        if (rn>100 && rn<160) {
-                            dY = 1;
-                        }
                         dY = m_BiOffset+dBiOffset+dY*dBiOffset*2;
 
                         if (dY!=dPreY) {

@@ -27,9 +27,9 @@ namespace PelneRix
 
             InitializeComponent();
 
-            this.DataContext = m_Model;
-
 			m_Model = new LinearChartModel(this);
+
+            this.DataContext = m_Model;
 
 			string kName = Chart.Name;
 			mg.ValueModel.UserFormControl.RegisterUserControlModel(m_Model);
@@ -118,6 +118,7 @@ namespace PelneRix
 
 		public void NewTrace(string Args)
 		{
+			string Name = "";
 			string NameVp = Args.Split(';').ToList().Find(x => x.StartsWith("Name"));
 			if (NameVp!=null) {
 				string[] NameVal = NameVp.Split('=');

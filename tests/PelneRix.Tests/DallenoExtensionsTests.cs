@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
 using Xunit;
 
 namespace PelneRix.Tests
@@ -14,6 +16,19 @@ namespace PelneRix.Tests
             Assert.Equal(42, "42".atoi());
             Assert.Equal(60, "60Hz".atoi());
             Assert.Equal(0, "".atoi());
+            Assert.Equal(123456.789, "123456.789".atof());
+
+            // A COMTRADE .cfg holds decimal points whatever the culture.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(0.0594011, "0.0594011".atof());
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -23,6 +38,7 @@ namespace PelneRix.Tests
 
             Assert.Equal("Relay 1,\"5,5\",\"say \"\"trip\"\"\",ok", fields.ToCsvString());
             Assert.Equal("Relay 1;5,5;\"say \"\"trip\"\"\";ok", fields.ToCsvString(";"));
+            Assert.Equal("a,,", new List<string> { "a", "", "" }.ToCsvString());
         }
     }
 }

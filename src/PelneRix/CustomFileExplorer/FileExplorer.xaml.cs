@@ -78,7 +78,7 @@ namespace PelneRix.CustomFileExplorer
                 usbManager.DeviceChanged += UpdateExDriveFromWorkerThread;
             }
 
-            if (folderInformation != null && folderInformation.Count > 1)
+            if (folderInformation != null && folderInformation.Count > 0)
             {
                 DriveInfo InfoSdDrive = new DriveInfo(folderInformation[0].DirectoryInformation.Root.FullName);
                 long FreeBytesSd = InfoSdDrive.AvailableFreeSpace / 1000000L;
@@ -168,7 +168,7 @@ namespace PelneRix.CustomFileExplorer
 
                 if (File.Exists(fullPath))
                 {
-                    PdfFile = new System.IO.FileStream(fullPath, FileMode.OpenOrCreate);
+                    PdfFile = new System.IO.FileStream(fullPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                     if (PdfFile != null)
                     {
                         PdfViewerControl pdfViewerControl = new PdfViewerControl
@@ -674,7 +674,7 @@ namespace PelneRix.CustomFileExplorer
         {
             CurrentState = PreviewState.FullScreen;
             SetPreviewState(CurrentState);
-            PrieviewWindow.Children.Clear();
+            CleanUpResources();
             if (LocalFile != null && LocalFile.Exists)
             {
                 if (LocalFile.Extension.ToLower().Equals(".png"))
@@ -682,7 +682,7 @@ namespace PelneRix.CustomFileExplorer
                     SetSourceOfImage(LocalFile.FullName);
                     return;
                 }
-                else if (LocalFile.Extension.Equals(".csv"))
+                else if (LocalFile.Extension.ToLower().Equals(".csv"))
                 {
                     NewFile = true;
                     _LocalTextFileInfo = new LocalTextFileInfo(LocalFile);
@@ -691,7 +691,7 @@ namespace PelneRix.CustomFileExplorer
                     ShowRowChangingButtons(false, _LocalTextFileInfo.NumberOfLines > RowsToShow);
                     return;
                 }
-                else if (LocalFile.Extension.Equals(".pdf"))
+                else if (LocalFile.Extension.ToLower().Equals(".pdf"))
                 {
                     SetPdfViewer(LocalFile.FullName);
                     return;
@@ -919,7 +919,7 @@ namespace PelneRix.CustomFileExplorer
                     try
                     {
                         string newName = entryBox.TheTextBoxResult + LocalFile.Extension;
-                        string newFullPath = LocalFile.FullName.Replace(LocalFile.Name, newName);
+                        string newFullPath = System.IO.Path.Combine(LocalFile.DirectoryName, newName);
                         LocalFile.MoveTo(newFullPath);
                         SetSourceOfList(CurrentTab);
                     }

@@ -355,7 +355,7 @@ namespace PelneRix.PdfUtility
         private bool NotAnAncestorOfList(List<int> keepingList, FrameworkElement targetItem, List<FrameworkElement> frameworkElements)
         {
             var NoneFound = true;
-            if (keepingList != null && keepingList.Count > 1)
+            if (keepingList != null && keepingList.Count > 0)
             {
                 for (int kl = 0; kl < keepingList.Count; kl++)
                 {
