@@ -49,7 +49,7 @@ namespace PelneRix.CustomFileExplorer
         public FileExplorer(Window ownerWindow, bool embedded, USB_Manager usbManager, Action<string> functionForLogging,
             List<FolderInformation> folderInformation, Action closingButtonClicked)
         {
-            ParentWindow = ownerWindow ?? Application.Current.MainWindow; ;
+            ParentWindow = ownerWindow ?? Application.Current.MainWindow;
             ClosingButtonClicked = closingButtonClicked;
             FunctionForLogging = functionForLogging;
             InitializeComponent();
@@ -320,7 +320,7 @@ namespace PelneRix.CustomFileExplorer
                             UIElement kid = grid.Children[i];
                             if (kid is Label label && label.Name.Contains("Ct"))
                             {
-                                string[] splitName = (kid as Label).Name.Split('t');
+                                string[] splitName = label.Name.Split('t');
                                 int col = int.Parse(splitName[1]);
                                 int row = int.Parse(splitName[3]);
                                 string theData = string.Empty;
@@ -332,7 +332,7 @@ namespace PelneRix.CustomFileExplorer
                                         theData = spedData[col];
                                     }
                                 }
-                                (kid as Label).Content = theData;
+                                label.Content = theData;
                             }
                         }
                     }

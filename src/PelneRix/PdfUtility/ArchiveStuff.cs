@@ -507,24 +507,24 @@ namespace PelneRix.PdfUtility
             // Get Parent of UIElement
             var parent = VisualTreeHelper.GetParent(child);
 
-            if (parent is Panel)
+            if (parent is Panel panel)
             {
                 //Remove child from parent
-                (parent as Panel).Children.Remove(child);
+                panel.Children.Remove(child);
             }
-            else if (parent is ContentControl)
+            else if (parent is ContentControl contentControl)
             {
                 //Remove child from parent
-                (parent as ContentControl).Content = null;
+                contentControl.Content = null;
             }
-            else if (parent is ItemsControl)
+            else if (parent is ItemsControl itemsControl)
             {
-                (parent as ItemsControl).Items.Remove(child);
+                itemsControl.Items.Remove(child);
             }
-            else if (parent is ContentPresenter)
+            else if (parent is ContentPresenter contentPresenter)
             {
-                if ((parent as ContentPresenter).Content == child)
-                    (parent as ContentPresenter).Content = null;
+                if (contentPresenter.Content == child)
+                    contentPresenter.Content = null;
             }
 
             return parent;
