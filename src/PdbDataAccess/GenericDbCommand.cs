@@ -58,13 +58,11 @@ namespace PdbDataAccess
         {
             if (DbProperties.Class == DbClass.OleDb)
             {
-                DbCommand[] comm = new OleDbCommand[size];
-                return comm;
+                return new OleDbCommand[size];
             }
             else
             {
-                DbCommand[] comm = new SqlCommand[size];
-                return comm;
+                return new SqlCommand[size];
             }
         }
 

@@ -190,7 +190,7 @@ namespace PelneRix
             // TRIGGER TIMESTAMP (SKIPPED)
             row++;
             // ASCII / BINARY
-            config.bIsBinary = ((lines[row++]).ToLower().Contains("binary")) ? true : false;
+            config.bIsBinary = lines[row++].ToLower().Contains("binary");
             // TIME MULTIPLIER
             if (lines.Count() > row)
             {

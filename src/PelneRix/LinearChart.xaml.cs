@@ -31,7 +31,6 @@ namespace PelneRix
 
             this.DataContext = m_Model;
 
-			string kName = Chart.Name;
 			mg.ValueModel.UserFormControl.RegisterUserControlModel(m_Model);
 			Chart.PrimaryAxis = m_XAxis;
 

@@ -104,9 +104,7 @@ namespace PelneRix
 		{
 			InitializeComponent();
 
-			Cursor cspin = Cursors.Wait;
-			Mouse.OverrideCursor = cspin;
-			Mouse.OverrideCursor = cspin;
+			Mouse.OverrideCursor = Cursors.Wait;
 
 			Loaded += ChartLoaded;	
 			m_Data = new WaveChartModel(this);
@@ -135,7 +133,6 @@ namespace PelneRix
 			if (m_bLoaded)
 			{
 				Mouse.OverrideCursor = Cursors.Wait;
-				object obj1 = this.DataContext;
 				this.DataContext = null;
 				DataContext = m_Data;
 
@@ -147,20 +144,16 @@ namespace PelneRix
 
 		private void SetCustomCursor()
 		{
-			Cursor cur;
 			switch (m_Mode)
 			{
 				case ModeEnum.M_CURSOR1:
 				case ModeEnum.M_CURSOR2:
-					cur		 = (Cursor)Resources["Cursor1"];
-					this.Cursor = cur;
+					this.Cursor = (Cursor)Resources["Cursor1"];
 					break;
 				case ModeEnum.M_POINT_ZOOM:
-					cur		 = (Cursor)Resources["ZoomCursor"];
-					this.Cursor = cur;
+					this.Cursor = (Cursor)Resources["ZoomCursor"];
 					break;
 				default:
-					cur			= null;
 					this.Cursor	= null;
 					break;
 			}
@@ -397,8 +390,7 @@ namespace PelneRix
 			Point offset	  = k1.Transform(new Point(0, 0));
 
 			Thickness thick		= ChartView.Margin;
-			int xOffsetPix      = 0;
-			double x2 = MouseX - offset.X + xOffsetPix;
+			double x2 = MouseX - offset.X;
 
 			var visAxis = TimeAxis.VisibleRange;
 			double minXX = visAxis.Start; //Pixel corresponding to smallest time
