@@ -338,8 +338,8 @@ namespace PelneRix
             m_Files.Clear();
             if (File.Exists(m_JsonFileCatalogName))
             {
-                string path = File.ReadAllText(m_JsonFileCatalogName);
-                m_Files = JsonConvert.DeserializeObject<List<CurveFileInfo>>(path);
+                string json = File.ReadAllText(m_JsonFileCatalogName);
+                m_Files = JsonConvert.DeserializeObject<List<CurveFileInfo>>(json);
             }
         }
 

@@ -290,11 +290,11 @@ namespace PelneRix.CustomFileExplorer
                         for (int i = 0; i < data.Length; i++)//Setting up the grid with the row and columns.
                         {
                             grid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(26.0, GridUnitType.Pixel) });
-                            string[] spiltData = data[i].Split(localTextFile.SepIs);
+                            string[] splitData = data[i].Split(localTextFile.SepIs);
 
-                            for (int i1 = 0; i1 < spiltData.Length; i1++)
+                            for (int i1 = 0; i1 < splitData.Length; i1++)
                             {
-                                string csvWord = spiltData[i1];
+                                string csvWord = splitData[i1];
                                 if (!string.IsNullOrEmpty(csvWord))
                                 {
                                     Label txtBlock = new Label { Content = csvWord, Name = $"Ct{i1}tRt{i}" };
@@ -326,10 +326,10 @@ namespace PelneRix.CustomFileExplorer
                                 string theData = string.Empty;
                                 if (data.Length > row)
                                 {
-                                    string[] spedData = data[row].Split(localTextFile.SepIs);
-                                    if (spedData.Length > col)
+                                    string[] splitData = data[row].Split(localTextFile.SepIs);
+                                    if (splitData.Length > col)
                                     {
-                                        theData = spedData[col];
+                                        theData = splitData[col];
                                     }
                                 }
                                 label.Content = theData;
@@ -624,11 +624,11 @@ namespace PelneRix.CustomFileExplorer
 
         private async Task DeleteFilesAsync(List<FileInfo> fileInfoList, string message)
         {
-            YesAnNoDialogue ansNoDialogue = new YesAnNoDialogue(ParentWindow,
+            YesAnNoDialogue yesAnNoDialogue = new YesAnNoDialogue(ParentWindow,
                 Properties.Resources.CustomFileExplorer_ThisWillDelete + " " + message, Properties.Resources.CustomFileExplorer_Delete,
                 Properties.Resources.CustomFileExplorer_Cancel);
-            ansNoDialogue.ShowDialog();
-            if (ansNoDialogue.IsYes)
+            yesAnNoDialogue.ShowDialog();
+            if (yesAnNoDialogue.IsYes)
             {
                 await Task.Run(() =>
                 {
@@ -923,9 +923,9 @@ namespace PelneRix.CustomFileExplorer
                         LocalFile.MoveTo(newFullPath);
                         SetSourceOfList(CurrentTab);
                     }
-                    catch (Exception renameIssie)
+                    catch (Exception renameIssue)
                     {
-                        MessageToUsers(renameIssie.Message);
+                        MessageToUsers(renameIssue.Message);
                     }
                 }
                 else
