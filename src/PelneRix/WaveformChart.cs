@@ -386,24 +386,24 @@ namespace PelneRix
 		/// <returns></returns>
 		double MouseToTime(double MouseX)
 		{
-			var k1 = TimeAxis.TransformToAncestor(ChartView);  //offset from axis to chart
-			Point offset	  = k1.Transform(new Point(0, 0));
+			var axisToChart = TimeAxis.TransformToAncestor(ChartView);  //offset from axis to chart
+			Point offset	  = axisToChart.Transform(new Point(0, 0));
 
 			Thickness thick		= ChartView.Margin;
-			double x2 = MouseX - offset.X;
+			double xPixel = MouseX - offset.X;
 
 			var visAxis = TimeAxis.VisibleRange;
-			double minXX = visAxis.Start; //Pixel corresponding to smallest time
-			double maxXX = visAxis.End;   //Pixel corresponding to largest  time
+			double minTime = visAxis.Start; //Pixel corresponding to smallest time
+			double maxTime = visAxis.End;   //Pixel corresponding to largest  time
 			double den	= (ChartView.ActualWidth - thick.Right - offset.X);	//total number of pixels
-			double xxvol	= maxXX - minXX;				//range of input inetger values
+			double timeRange	= maxTime - minTime;				//range of input inetger values
 
-			double xx2 = x2 /den;
-			if (xx2 > 0.999) xx2 = 1.0;
+			double fraction = xPixel /den;
+			if (fraction > 0.999) fraction = 1.0;
 
-			double xx1 = minXX + xx2 *xxvol;
+			double time = minTime + fraction *timeRange;
 
-			return Math.Max(xx1, m_Data.m_MinTime); 		//Callers depend on this
+			return Math.Max(time, m_Data.m_MinTime); 		//Callers depend on this
 		}
 
 
@@ -414,23 +414,23 @@ namespace PelneRix
 		/// <returns></returns>
 		double MouseToValueY(double mouseY)
 		{
-			double h1   = (int)(TimeAxis.ActualHeight + 0.5);
+			double timeAxisHeight   = (int)(TimeAxis.ActualHeight + 0.5);
 
-			var k1 = SampleAxis.TransformToAncestor(ChartView);  //offset from axis to chart
-			Point offset	  = k1.Transform(new Point(0, 0));
+			var axisToChart = SampleAxis.TransformToAncestor(ChartView);  //offset from axis to chart
+			Point offset	  = axisToChart.Transform(new Point(0, 0));
 			mouseY -= offset.Y;
 
 			Thickness thick		= ChartView.Margin;
-			double den			= (ChartView.ActualHeight - offset.Y - thick.Bottom - h1) ; //total number of pixels
-			double xx1			= (den - mouseY) / den;
-			xx1					= Clamp(xx1, 0, 1);
+			double den			= (ChartView.ActualHeight - offset.Y - thick.Bottom - timeAxisHeight) ; //total number of pixels
+			double fraction		= (den - mouseY) / den;
+			fraction			= Clamp(fraction, 0, 1);
 			var visAxis = SampleAxis.VisibleRange;
 			double minValue = visAxis.Start;
 			double maxValue	= visAxis.End;
-			double volume	= (maxValue - minValue); //range of input floatinginteger values
+			double valueRange	= (maxValue - minValue); //range of input floatinginteger values
 
-			double xx2 = minValue + xx1 * volume;
-			return xx2;
+			double value = minValue + fraction * valueRange;
+			return value;
 		}
 
 		/// <summary>
