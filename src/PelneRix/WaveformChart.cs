@@ -429,8 +429,7 @@ namespace PelneRix
 			double maxValue	= visAxis.End;
 			double valueRange	= (maxValue - minValue); //range of input floatinginteger values
 
-			double value = minValue + fraction * valueRange;
-			return value;
+			return minValue + fraction * valueRange;
 		}
 
 		/// <summary>
